@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public partial class AnimationSpeed : MonoBehaviour {
+
+	public void FixedUpdate (){
+		if(Time.time > NextChange){
+			// Random speed between 0.4 and 1.1 keeps diggers out of step.
+			GetComponent<Animation>()["dig"].speed = Random.Range(0.4f, 1.1f);
+			NextChange = Time.time + 1.5f;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// Values carry a sign, negative for reverse and positive for forward.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1, Toggle = 0, Forward = 1,
+	}
+
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0, EnableThenPlay = 1,
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class HidePossessLimit : BehaviourBase {
+
+	public bool Result;
+
+	// Use this for initialization
+	void Start ()
+	{
+		// With Result true, hides at 200 or more owned items; with false, hides below 200.
+		if((user.PossessCount()>=200)==Result)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ItemNewClearOnClick : BehaviourBase {
+
+	void Update ()
+	{
+		// The Escape key clears the new flags the same way a click does.
+		if(Input.GetKeyDown(KeyCode.Escape))
+		{
+			OnClick();
+		}
+	}
+
+	void OnClick()
+	{
+		user.ClearIsNew();
+	}
+}
