@@ -230,7 +230,7 @@ public class KiiCloudData : MonoBehaviour
 	public void GetRankingNum (float rate) {
 		
 		KiiBucket bucket = Kii.Bucket ("VersesData");
-		KiiClause clause = KiiClause.GreaterThan ("Elorating", rate);
+		KiiClause clause = KiiClause.GreaterThan ("EloRating", rate);
 		KiiQuery query = new KiiQuery (clause);
 		bucket.Count (query, callback: delegate (KiiBucket b, KiiQuery q, int count, Exception e) {
 			string akey = null;
