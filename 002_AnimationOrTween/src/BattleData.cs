@@ -64,9 +64,9 @@ public class BattleData
 			intList.Add(i);
 		}
 
-		// A comparer returning random results only gives a rough shuffle; picked floors may repeat
-		// the two early ones.
-		intList.Sort((a,b)=>{return Random.Range(-1,2);});
+		// Random keys shuffle the floors (a comparer returning random results can make List.Sort
+		// throw); picked floors may repeat the two early ones.
+		intList = intList.OrderBy(a=>Random.Range(0,int.MaxValue)).ToList();
 		for (int i = 0; i < count; i++){
 			ItemDropFloors.Add(intList[i]);
 			Debug.Log("Drop Floor = " + intList[i]);
