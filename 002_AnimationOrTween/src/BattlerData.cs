@@ -244,8 +244,8 @@ public class BattlerData
 		// One gain can cross several levels, and hp is refilled on each one.
 		while(Exp >= NextExp)
 		{
-			Level++;
 			Exp -= NextExp;
+			Level++;
 			RecentLevelup++;
 			hp = maxhp;
 		}
