@@ -240,12 +240,12 @@ public class BattleData
 	}
 	
 	public void ProgressFloor(){
-		Floor ++;
 		// A bonus extra step never starts from a floor ending in 9, so it cannot skip past a
 		// multiple of 10.
 		if (Floor % 10 < 9 && Random.Range(0, 100) < uBattler.f(50)){
 			Floor ++;
 		}
+		Floor ++;
 		BattledCount ++;
 	}
 	
