@@ -26,6 +26,8 @@ public abstract class Play : IDisposable
 		ItemData.LoadMaster();
 		EnemyData.LoadMaster();
 		GameData.instance.user = new UserData();
+		// A fresh start of the game: no upload left queued by another test.
+		typeof(KiiCloudData).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		UnityEngine.Random.seed = 1;
 		Console.SetOut(printed);
 		Console.SetError(logged);
