@@ -52,7 +52,7 @@ namespace KiiCorp.Cloud.Storage
 	{
 		internal Func<JObject, bool> test;
 
-		public static new KiiClause Equals(string key, object value) { return new KiiClause { test = o => Compare(o[key], value) == 0 }; }
+		public static KiiClause Equals(string key, object value) { return new KiiClause { test = o => Compare(o[key], value) == 0 }; }
 		public static KiiClause NotEquals(string key, object value) { return new KiiClause { test = o => Compare(o[key], value) != 0 }; }
 		public static KiiClause GreaterThan(string key, object value) { return new KiiClause { test = o => Compare(o[key], value) > 0 }; }
 
