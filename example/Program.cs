@@ -16,7 +16,16 @@ public static class Program
 		Start(args.Length > 0 ? args[0] : "save");
 		string line;
 		while((line = Console.ReadLine()) != null)
-			Console.Write(Run(line));
+		{
+			try
+			{
+				Console.Write(Run(line));
+			}
+			catch(Exception e) when(e is FormatException || e is ArgumentException)
+			{
+				Console.WriteLine("bad value: " + line);
+			}
+		}
 	}
 
 	/// <summary>Points the save folder at dir, registers the scenes and loads the title.</summary>
