@@ -43,7 +43,6 @@ public static class Program
 		string[] w = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
 		if(w.Length == 0)
 			return string.Empty;
-		GameObject target = w.Length > 1 ? GameObject.Find(w[1]) : null;
 		switch(w[0] + "/" + w.Length)
 		{
 		case "scene/2":
@@ -74,6 +73,7 @@ public static class Program
 		case "send/3":
 		case "send/4":
 		case "slide/3":
+			GameObject target = GameObject.Find(w[1]);
 			if(target == null)
 				return "no active object " + w[1] + "\n";
 			if(w[0] == "click")
