@@ -74,8 +74,8 @@ public static class Program
 		case "send/4":
 		case "slide/3":
 			GameObject target = GameObject.Find(w[1]);
-			if(target == null)
-				return "no active object " + w[1] + "\n";
+			if(target == null || (w[0] == "slide" && target.GetComponent<UISlider>() == null))
+				return "no active " + (target == null ? "object " : "slider ") + w[1] + "\n";
 			if(w[0] == "click")
 				Engine.Click(target);
 			else if(w[0] == "send")
