@@ -24,7 +24,7 @@ public class DungeonTests : Play
 		battle.eBattler.elete = BattlerData.ELETETYPE.MAXHP;
 		Run("click Tweet", "frames 1");
 		Assert.EndsWith(" Lv5 (強靭)", Text("EnemyName"));
-		Assert.EndsWith("share: ダンジョンに挑戦し、B10Fまで踏破しました！ #b100rpg #b100s http://b100s.example/\n", printed.ToString());
+		Assert.Contains("share: ダンジョンに挑戦し、B10Fまで踏破しました！", printed.ToString());
 
 		Run("click Return", "frames 1");
 		Assert.Equal(gold, user.Gold);

@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public abstract class Play : IDisposable
 {
-	protected readonly string dir = Path.Combine(Path.GetTempPath(), "b100-" + Guid.NewGuid());
+	protected readonly string dir = Path.Combine(Path.GetTempPath(), "dungeon-" + Guid.NewGuid());
 	protected readonly StringWriter printed = new StringWriter(), logged = new StringWriter();
 	readonly TextWriter output = Console.Out, error = Console.Error;
 

@@ -79,13 +79,13 @@ public class StartTests : Play
 		Run("scene main", "frames 1");
 		user.GainGold(9);
 		Run("pause");
-		Assert.InRange((push.scheduled["b100s"].date - System.DateTime.UtcNow).TotalHours, 23.9, 24);
+		Assert.InRange((push.scheduled.Values.Single().date - System.DateTime.UtcNow).TotalHours, 23.9, 24);
 		GameData.instance.Load();
 		Assert.Equal(9, user.Gold);
 		Run("resume");
 		Assert.Empty(push.scheduled);
 		Run("scene dungeon", "frames 1", "pause");
-		Assert.InRange((push.scheduled["b100s"].date - System.DateTime.UtcNow).TotalSeconds, 50, 60);
+		Assert.InRange((push.scheduled.Values.Single().date - System.DateTime.UtcNow).TotalSeconds, 50, 60);
 		Run("quit");
 		Assert.Empty(push.scheduled);
 	}
