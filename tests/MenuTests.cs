@@ -20,6 +20,11 @@ public class MenuTests : Play
 		user.BattleMode = UserData.BATTLE_MODE_EVENT;
 		Run("frames 1");
 		Assert.Equal(100, user.LastTargetFloor);
+		user.LastTargetFloor = 50;
+		Run("scene main", "frames 1");
+		Assert.Equal("50F", Text("TargetLabel"));
+		Run("click Floor+1", "frames 1");
+		Assert.Equal(51, user.LastTargetFloor);
 	}
 
 	[Fact]

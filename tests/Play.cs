@@ -22,9 +22,6 @@ public abstract class Play : IDisposable
 		Application.persistentDataPath = dir;
 		Environment.SetEnvironmentVariable("KII_STANDIN_DIR", Path.Combine(dir, "kii"));
 		Scenes.Register();
-		// Main's M key changes master parameters; every test starts from the files.
-		ItemData.LoadMaster();
-		EnemyData.LoadMaster();
 		GameData.instance.user = new UserData();
 		// A fresh start of the game: no upload left queued by another test.
 		typeof(KiiCloudData).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);

@@ -69,6 +69,9 @@ public class StartTests : Play
 		Assert.Equal(value * 100, user.Items[1].Params[0].Value);
 		Assert.False(user.AdsView);
 		Assert.True(File.Exists(dir + "/Game.User.Data"));
+		Run("key M", "scene main", "frames 1");
+		Assert.Equal(new[] { value * 100, value * 100 }, user.Items.Where(i => i.MasterID == 115).Select(i => i.Params[0].Value));
+		Assert.Equal(value, ItemData.MasterByID(115).Params[0].Value);
 	}
 
 	[Fact]

@@ -23,6 +23,7 @@ public class Main : BehaviourBase
                 ItemData item = ItemData.MasterByID(i);
 
                 UserItemData userdata = item.NewItem();
+                userdata.Params = userdata.CopyParams();
                 
                 foreach(ItemData.ItemParamData param in userdata.Params)
 				{

@@ -17,8 +17,9 @@ public class TargetFloorSlider : BehaviourBase
 		if(TargetLabel != null)
 		{
 			// Sets the slider's starting position from the last chosen floor.
-			float value = game.user.LastTargetFloor / (game.user.TargetFloorMax - 1.0f);
-			float minus = 1.0f / game.user.TargetFloorMax;
+			float floormax = game.user.BattleMode == 1 ? 100 : game.user.TargetFloorMax;
+			float value = game.user.LastTargetFloor / (floormax - 1.0f);
+			float minus = 1.0f / floormax;
 
 			slider.value = value - minus;
 		}
@@ -45,6 +46,6 @@ public class TargetFloorSlider : BehaviourBase
 	public void SetFloor(int NewFloor)
 	{
 		// One floor is a step of 1/(max-1). With a max of 10, each floor moves the slider by 1/9.
-		slider.value += 1.0f / (user.TargetFloorMax - 1) * NewFloor;
+		slider.value += 1.0f / ((user.BattleMode == 1 ? 100 : user.TargetFloorMax) - 1) * NewFloor;
 	}
 }
