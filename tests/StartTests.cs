@@ -137,17 +137,19 @@ public class StartTests : Play
 	[Fact]
 	public void SoundsPlayAtTheirVolumesAndOneBgmAtATime()
 	{
-		// The global flags are off until set: nothing plays.
+		// The title hands the saved switches to AudioController: off, nothing plays.
+		user.BGMOn = user.SEOn = false;
+		GameData.instance.Save();
 		Run("scene title", "frames 1", "click ClickSE");
 		user.SEVolume = 0.5f;
 		GameSound.instance.PlayKill();
-		AudioController.BgmPlay = AudioController.SePlay = true;
+		user.BGMOn = user.SEOn = true;
+		GameData.instance.Save();
 		Run("scene title", "frames 1", "click ClickSE");
 		AudioController other = new GameObject("Other").AddComponent<AudioController>();
 		other.gameObject.AddComponent<AudioSource>();
 		other.type = AudioController.types.BGM;
 		other.PlayThis();
-		AudioController.BgmPlay = AudioController.SePlay = false;
 		string[] played = printed.ToString().Split('\n').Where(l => l.StartsWith("play") || l.StartsWith("stop")).ToArray();
 		Assert.Equal(new[] { "play kill at volume 0.5", "play main at volume 1", "play decide at volume 1", "play nothing at volume 1", "stop main" }, played);
 		Assert.Equal(other.audio, AudioController.PlayingBGM);

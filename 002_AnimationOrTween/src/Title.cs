@@ -25,6 +25,8 @@ public class Title : BehaviourBase
 	void Start ()
 	{
 		GameData.instance.Load();
+		AudioController.BgmPlay = GameData.instance.user.BGMOn;
+		AudioController.SePlay = GameData.instance.user.SEOn;
 	}
 
 	// Update is called once per frame
