@@ -260,6 +260,7 @@ public static class Scenes
 
 	static void Config()
 	{
+		Music("MainBGM", "main").gameObject.AddComponent<MainBGM>();
 		Slider("BgmSlider", "OnValueChange").gameObject.AddComponent<ConfigSlider>().type = ConfigSlider.SLIDER_TYPE.BGM;
 		Slider("SeSlider", "OnValueChange").gameObject.AddComponent<ConfigSlider>().type = ConfigSlider.SLIDER_TYPE.SE;
 		GameObject sound = Obj("ClickSound");

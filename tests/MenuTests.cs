@@ -131,15 +131,11 @@ public class MenuTests : Play
 	[Fact]
 	public void VolumeSlidersSetTheSavedVolumesAndThePlayingMainBgm()
 	{
-		Run("scene main", "frames 1");
-		Assert.Equal(0.25f, MainBGM.instance.audio.volume);
-		UISlider bgm = new GameObject("BgmSlider").AddComponent<UISlider>();
-		bgm.eventReceiver = bgm.gameObject;
-		bgm.functionName = "OnValueChange";
-		bgm.gameObject.AddComponent<ConfigSlider>();
-		Run("frames 1", "slide BgmSlider 0.8");
-		Assert.Equal((0.8f, 0.8f), (user.BGMVolume, MainBGM.instance.audio.volume));
-		Run("scene config", "frames 1", "slide SeSlider 0.6", "scene config", "frames 1");
+		Run("scene config", "frames 1");
+		Assert.Equal(0.25f, Get<AudioSource>("MainBGM").volume);
+		Run("slide BgmSlider 0.8");
+		Assert.Equal((0.8f, 0.8f), (user.BGMVolume, Get<AudioSource>("MainBGM").volume));
+		Run("slide SeSlider 0.6", "scene config", "frames 1");
 		Assert.Equal(0.6f, user.SEVolume);
 		Assert.Equal(0.6f, Get<UIPlaySound>("ClickSound").volume);
 		Assert.Equal(0.8f, Get<UISlider>("BgmSlider").value);
