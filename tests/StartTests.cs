@@ -116,9 +116,7 @@ public class StartTests : Play
 	public void GuiTextAndTextureScaleWithTheScreen()
 	{
 		Run("scene title", "frames 1");
-		Assert.Equal(67, Get<GUIText>("TitleText").fontSize);
-		Rect inset = Get<GUITexture>("TitleLogo").pixelInset;
-		Assert.Equal((-202.5f, -101.25f, 405f, 202.5f), (inset.x, inset.y, inset.width, inset.height));
+		Assert.Contains("TitleText size 67\nTitleLogo inset -202.5,-101.25 405x202.5\n", Program.Show());
 	}
 
 	[Fact]
