@@ -218,6 +218,8 @@ public static class Scenes
 		Wire button = On<Wire>("MixButton", "合成する", mix);
 		button.target = mix;
 		button.message = "OnMix";
+		button.gameObject.AddComponent<ClosePanel>().panel = mix;
+		On<ClosePanel>("MixClose", "閉じる", mix).panel = mix;
 
 		On<ItemSellAll>("SellAll", "保護していないアイテムをすべて分解");
 		On<ItemNewClearOnClick>("ClearNew", "NEWを消す");
@@ -282,5 +284,16 @@ public class Wire : MonoBehaviour
 	void OnClick()
 	{
 		target.SendMessage(message);
+	}
+}
+
+/// <summary>A button that closes its panel: switches the panel's UIPanel off.</summary>
+public class ClosePanel : MonoBehaviour
+{
+	public GameObject panel;
+
+	void OnClick()
+	{
+		panel.GetComponent<UIPanel>().enabled = false;
 	}
 }

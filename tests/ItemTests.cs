@@ -74,6 +74,9 @@ public class ItemTests : Play
 		Assert.True(result.Protect && result.MixJunkCost > 0);
 		Assert.Equal((10000 - result.MixGoldCost, 100 - result.MixJunkCost), (user.Gold, user.Junk));
 		Assert.DoesNotContain(4, user.TutorialPhase);
+		Assert.False(Get<UIPanel>("ItemMixPanel").enabled);
+		Assert.StartsWith("no active object", Program.Run("click MixButton"));
+		Assert.Equal((10000 - result.MixGoldCost, 100 - result.MixJunkCost, 1), (user.Gold, user.Junk, user.Items.Count + user.Equips.Count));
 	}
 
 	[Fact]
@@ -127,6 +130,7 @@ public class ItemTests : Play
 		user.EquipItem(Give(2), 2);
 		Run("scene item", "frames 1", "click ClearNew");
 		Assert.DoesNotContain(user.Items.Concat(user.Equips), i => i.IsNew);
+		Assert.DoesNotContain("ItemNew \"NEW\"", Program.Show());
 		Give(3);
 		Run("key Escape", "frames 1");
 		Assert.False(user.Items.Last().IsNew);

@@ -14,5 +14,8 @@ public class ItemNewClearOnClick : BehaviourBase {
 	void OnClick()
 	{
 		user.ClearIsNew();
+		GameObject.Find("ItemListGrid").GetComponent<ItemListGrid>().RefreshList();
+		if(GameObject.Find("EquipGrid") != null)
+			GameObject.Find("EquipGrid").GetComponent<ItemListGrid>().RefreshList();
 	}
 }
