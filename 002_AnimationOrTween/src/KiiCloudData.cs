@@ -23,7 +23,8 @@ public class KiiCloudData : MonoBehaviour
 	public static KiiCloudData instance
 	{
 		get{
-			if(_instance==null)
+			// A component made with new compares equal to null, so the reference itself is tested.
+			if((object)_instance==null)
 			{
 				_instance = new KiiCloudData();
 			}
