@@ -148,8 +148,10 @@ public class RuleTests : Play
 	public void VersesEnemyScalesDownEquipmentOverItemLevel500()
 	{
 		BattleData battle = new BattleData(user, EnemyData.Masters[0], 100);
-		battle.VersesEnemy(new UserData.VersesData { Name = "相手", Equips = new List<UserItemData> { Item(1000, ItemData.DAMAGE, 10, 1) } });
-		Assert.Equal(("相手", 5f), (battle.eBattler.Name, battle.eBattler.f(ItemData.DAMAGE)));
+		UserData.VersesData data = new UserData.VersesData { Name = "相手", Equips = new List<UserItemData> { Item(1000, ItemData.DAMAGE, 10, 1) } };
+		battle.VersesEnemy(data);
+		battle.VersesEnemy(data);
+		Assert.Equal(("相手", 5f, 10f), (battle.eBattler.Name, battle.eBattler.f(ItemData.DAMAGE), data.Equips[0].f(ItemData.DAMAGE)));
 		battle.VersesEnemy(new UserData.VersesData { Equips = new List<UserItemData> { Item(500, ItemData.DAMAGE, 10, 1) } });
 		Assert.Equal(10, battle.eBattler.f(ItemData.DAMAGE));
 	}

@@ -107,7 +107,9 @@ public class BattleData
 		eBattler = new BattlerData ();
 		eBattler.Name = data.Name;
 		eBattler.Image = "verses";
-		eBattler.Equips = data.Equips.Take(data.Equips.Count).ToList();
+		// Each item is copied with its own params, so the scaling below leaves the stored opponent
+		// as it is.
+		eBattler.Equips = data.Equips.Select(e => new UserItemData { MasterID = e.MasterID, MixCost = e.MixCost, Params = e.CopyParams() }).ToList();
 		int result = 0;
 		foreach(UserItemData Equip in eBattler.Equips){
 			result += Equip.MixCost;
