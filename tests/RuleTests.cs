@@ -179,6 +179,8 @@ public class RuleTests : Play
 		UserItemData extracted = item.ExtractedItem();
 		Assert.Equal((117, 3, true, true), (extracted.MasterID, extracted.MixCost, extracted.IsNew, extracted.Protect));
 		Assert.Equal((ItemData.DAMAGE, 6f), (extracted.Params.Single().Key, extracted.Params.Single().Value));
+		extracted = Item(10).ExtractedItem();
+		Assert.Equal((10, 0), (extracted.MixCost, extracted.Params.Count));
 	}
 
 	[Fact]

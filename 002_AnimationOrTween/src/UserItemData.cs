@@ -279,8 +279,8 @@ public class UserItemData
     {
         UserItemData extIt = ItemData.MasterByID((int)ItemTableID.Extract).NewItem();
         extIt.IsNew = extIt.Protect = true;
-        // Integer division happens before rounding, and an item with no params throws here.
-        extIt.MixCost = Mathf.Max(1, Mathf.RoundToInt(MixCost / Params.Count));
+        // Integer division happens before rounding; an item with no params keeps its whole level.
+        extIt.MixCost = Mathf.Max(1, Mathf.RoundToInt(MixCost / Mathf.Max(1, Params.Count)));
         Params.Sort(
             (a, b) => {
                 if (a.Level != b.Level)
