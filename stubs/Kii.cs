@@ -88,7 +88,16 @@ namespace KiiCorp.Cloud.Storage
 		public void Query(KiiQuery query, KiiQueryCallback<KiiObject> callback)
 		{
 			KiiQueryResult<KiiObject> result = new KiiQueryResult<KiiObject>();
-			result.AddRange(Find(query));
+			try
+			{
+				result.AddRange(Find(query));
+			}
+			catch(Exception e)
+			{
+				// An object file that can't be read fails the query, as a server error would.
+				callback(null, e);
+				return;
+			}
 			callback(result, null);
 		}
 

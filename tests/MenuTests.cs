@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
@@ -167,6 +168,8 @@ public class MenuTests : Play
 		Run("scene main", "frames 1", "click VersesStart", "frames 3");
 		Assert.False(Get<UIPanel>("WaitPanel").enabled);
 		user.HealBattleCount = string.Empty;
+		// An object that can't be read fails the opponent query.
+		File.WriteAllText(Directory.CreateDirectory(Path.Combine(dir, "kii", "VersesData")).FullName + "/broken.json", "{");
 		Run("click VersesStart", "frames 3");
 		Assert.True(Get<UIPanel>("WaitPanel").enabled);
 		Run("frames 400");

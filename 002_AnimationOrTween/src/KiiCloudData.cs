@@ -208,6 +208,7 @@ public class KiiCloudData : MonoBehaviour
 		Kii.Bucket("VersesData").Query(query, callback: delegate(KiiQueryResult<KiiObject> result, Exception e) {
 			if (e != null) {
 				Debug.LogError(e.Message+"\n"+e.StackTrace );
+				return;
 			}
 			List<KiiObject> ls = result.ToList();
 			// The comparer returns only -1 or 0, which gives a rough shuffle of at most 10
