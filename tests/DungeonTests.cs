@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,11 @@ public class DungeonTests : Play
 		Assert.Equal(battle.Win ? 1225 : 1193, user.EloRating);
 		Assert.Equal(2, user.Ranking);
 		Assert.Empty(user.DeadDrops);
+		// A battle from a partly refilled allowance keeps the refill under way.
+		user.HealBattleCount = DateTime.Now.AddHours(2).ToString();
+		user.ReduceBattleNum();
+		Assert.Equal(3, user.BattleNum());
+		Assert.InRange((DateTime.Parse(user.HealBattleCount) - DateTime.Now).TotalHours, 5.9, 6);
 	}
 
 	[Fact]

@@ -628,8 +628,8 @@ public class UserData
         if (BattleNum() >= 5)
             t = (DateTime.Now);
 
-        // Pushes the refill time by 4 h for each battle missing after this one, counted from now.
-        t = DateTime.Now.AddSeconds((5 - (BattleNum() - 1)) * 14400);
+        // Pushes the refill time by 4 h, from now when the allowance is full.
+        t = t.AddSeconds(14400);
 
         HealBattleCount = t.ToString();
     }
