@@ -24,7 +24,7 @@ public class CmSpace : MonoBehaviour {
 		
 		
 		// Icons are squares of 10% screen height, placed at 90% height.
-		float size = Screen.height * 0.1f;
+		int size = (int)(Screen.height * 0.1f);
 		float y = Screen.height*0.9f;
 		/*setIconAd(Activity activity, int width, int height,
             float x, float y)*/
