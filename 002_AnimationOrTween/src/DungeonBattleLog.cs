@@ -41,7 +41,7 @@ public class DungeonBattleLog : MonoBehaviour
 		label.text = string.Empty;
 		// Each line is put in front of the text so far, so the last entry in BattleLog ends up at
 		// the top.
-		foreach(string line in DungeonController.instance.battle.BattleLog)
+		foreach(string line in recent)
 		{
 			label.text = line + "\n" + label.text;
 		}
