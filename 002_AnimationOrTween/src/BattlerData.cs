@@ -444,7 +444,7 @@ public class BattlerData
 				if(StateTurns[i] <= 0)
 				{
 					StateValues[i] = 0;
-					AddRecentLog("-" + StateName(i + 1), "00ff00ff");
+					AddRecentLog("-" + StateName(i + 1), "#00ff00ff");
 				}
 			}
 		}

@@ -173,6 +173,7 @@ public class KiiCloudData : MonoBehaviour
 		// Deletes at most one existing object for this user. This runs asynchronously and is not
 		// awaited, so it may finish before or after the new object is saved.
 		Kii.Bucket(Key).Query(query, callback: delegate(KiiQueryResult<KiiObject> result, Exception e) {
+			if (e != null) return;
 			foreach(KiiObject resulttmp in result)
 			{
 				resulttmp.Delete();

@@ -24,7 +24,7 @@ public class guiTextSizeFixer : MonoBehaviour
 	/// </summary>
 	private void Resize(){
 	
-		if ( guiText == null ){ Debug.LogError("guiTextSizeFixer Error : No guiText exists."); }
+		if ( guiText == null ){ Debug.LogError("guiTextSizeFixer Error : No guiText exists."); return; }
 
 		float	f;
 

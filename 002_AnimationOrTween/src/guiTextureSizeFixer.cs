@@ -25,7 +25,7 @@ public class guiTextureSizeFixer : MonoBehaviour
 	
 	private void Resize(){
 		
-		if ( guiTexture == null ){ Debug.LogError("guiTextureSizeFixer Error : No guiTexture exists."); }
+		if ( guiTexture == null ){ Debug.LogError("guiTextureSizeFixer Error : No guiTexture exists."); return; }
 
 		float xx = 0;
 		float yy = 0;
