@@ -101,7 +101,10 @@ namespace KiiCorp.Cloud.Storage
 			callback(result, null);
 		}
 
-		public void Count(KiiQuery query, KiiCountCallback callback) { callback(this, query, Find(query).Count(), null); }
+		public void Count(KiiQuery query, KiiCountCallback callback)
+		{
+			Query(query, (result, e) => callback(this, query, result == null ? 0 : result.Count, e));
+		}
 
 		IEnumerable<KiiObject> Find(KiiQuery query)
 		{
