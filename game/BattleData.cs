@@ -29,16 +29,16 @@ public class BattleData
 		instance = this;
 		uBattler.Name = user.Name;
 		uBattler.Equips = new List<UserItemData>(user.Equips);
-		// f(53) is rounded into levels before hp and stm are filled, so the fill uses the levelled
-		// maxima.
-		if (uBattler.f(53) > 0){
-			uBattler.GainLevel(Mathf.Round(uBattler.f(53)));
+		// EXPSTART is rounded into levels before hp and stm are filled, so the fill uses the
+		// levelled maxima.
+		if (uBattler.f(ItemData.EXPSTART) > 0){
+			uBattler.GainLevel(Mathf.Round(uBattler.f(ItemData.EXPSTART)));
 		}
 		uBattler.hp = uBattler.maxhp;
 		uBattler.stm = uBattler.maxstm;
 
-		if (uBattler.f(49) > 0){
-			uBattler.ReviveCount = Mathf.Round(uBattler.f(49));
+		if (uBattler.f(ItemData.REBIRTH) > 0){
+			uBattler.ReviveCount = Mathf.Round(uBattler.f(ItemData.REBIRTH));
 		}
 
 		eBattler = enemy.GetBattler();
@@ -48,9 +48,9 @@ public class BattleData
 	}
 
 	public void SetDropFloors(){
-		// Random.Range with ints excludes the upper bound, so the base is 8 to 10; f(52) adds one
-		// drop per 100, e.g. f(52)=250 gives 10 to 12.
-		int count = Mathf.RoundToInt(Random.Range(8,11) + uBattler.f (52) / 100);
+		// Random.Range with ints excludes the upper bound, so the base is 8 to 10; ITEMCNTRATE adds
+		// one drop per 100, e.g. 250 gives 10 to 12.
+		int count = Mathf.RoundToInt(Random.Range(8,11) + uBattler.f (ItemData.ITEMCNTRATE) / 100);
 		count = Mathf.Min(count, 100);
 		List<int> intList = new List<int> ();
 
@@ -97,8 +97,8 @@ public class BattleData
 		eBattler.hp = eBattler.maxhp;
 		eBattler.stm = eBattler.maxstm;
 		
-		if (eBattler.f(49) > 0){
-			eBattler.ReviveCount = Mathf.Round(eBattler.f(49));
+		if (eBattler.f(ItemData.REBIRTH) > 0){
+			eBattler.ReviveCount = Mathf.Round(eBattler.f(ItemData.REBIRTH));
 		}
 	}
 	
@@ -124,14 +124,14 @@ public class BattleData
 				}
 			}
 		}
-		if (eBattler.f(53) > 0){
-			eBattler.GainLevel(Mathf.Round(eBattler.f(53)));
+		if (eBattler.f(ItemData.EXPSTART) > 0){
+			eBattler.GainLevel(Mathf.Round(eBattler.f(ItemData.EXPSTART)));
 		}
 		eBattler.hp = eBattler.maxhp;
 		eBattler.stm = eBattler.maxstm;
 		
-		if (eBattler.f(49) > 0){
-			eBattler.ReviveCount = Mathf.Round(eBattler.f(49));
+		if (eBattler.f(ItemData.REBIRTH) > 0){
+			eBattler.ReviveCount = Mathf.Round(eBattler.f(ItemData.REBIRTH));
 		}
 	}
 	
@@ -161,8 +161,8 @@ public class BattleData
 	}
 	
 	public void GainGold(){
-		// Base gold times (100 + 10*sqrt(f(32)))/100 times 0.85-1.14; f(32)=100 gives 2x.
-		float result = Mathf.Round(eBattler.DefeatGold * (100+Mathf.Sqrt(uBattler.f(32))*10) / 10000 *  Random.Range(85,115));
+		// Base gold times (100 + 10*sqrt(GOLDRATE))/100 times 0.85-1.14; GOLDRATE 100 gives 2x.
+		float result = Mathf.Round(eBattler.DefeatGold * (100+Mathf.Sqrt(uBattler.f(ItemData.GOLDRATE))*10) / 10000 *  Random.Range(85,115));
 		RewardGold += result;
 	}
 	
@@ -189,14 +189,14 @@ public class BattleData
 		for (int i = 0 ; i < ranks.Length ; i ++){
 			ranks[i] += Floor;
 		}
-		if (uBattler.f (34) > 0){
+		if (uBattler.f (ItemData.RARERATE) > 0){
 			for (int i = 0 ; i < ranks.Length ; i ++){
-				ranks[i] += uBattler.i(34);
+				ranks[i] += uBattler.i(ItemData.RARERATE);
 			}
 		}
 		
-		// Weights favour rank 1; Floor and i(34) are added to every rank, which flattens the odds
-		// toward rarer ranks.
+		// Weights favour rank 1; Floor and RARERATE are added to every rank, which flattens the
+		// odds toward rarer ranks.
 		int total = ranks.Sum ();
 		int r = Random.Range(0, total);
 		for (int i = 0 ; i < ranks.Length ; i ++){
@@ -217,8 +217,8 @@ public class BattleData
 		if (enemy.DropItem != null){
 			return enemy.DropItem;
 		}
-		if (uBattler.f (34) > 0){
-			Floor += Mathf.RoundToInt(uBattler.f(34) * 10);
+		if (uBattler.f (ItemData.RARERATE) > 0){
+			Floor += Mathf.RoundToInt(uBattler.f(ItemData.RARERATE) * 10);
 		}
 		if (Floor > 100){
 			Floor = Floor * 2;
@@ -244,7 +244,7 @@ public class BattleData
 	public void ProgressFloor(){
 		// A bonus extra step never starts from a floor ending in 9, so it cannot skip past a
 		// multiple of 10.
-		if (Floor % 10 < 9 && Random.Range(0, 100) < uBattler.f(50)){
+		if (Floor % 10 < 9 && Random.Range(0, 100) < uBattler.f(ItemData.FLOORSKIP)){
 			Floor ++;
 		}
 		Floor ++;

@@ -159,7 +159,7 @@ public class BattlerData
 		{
 			// With no MAXHP bonus and LevelRate 1 this is 100. MaxHPDown is taken off after
 			// rounding, and the result never drops below 1.
-			return Mathf.Max(1f, Mathf.Round((100f + f(23)) * LevelRate * (elete == ELETETYPE.MAXHP ? 3 : 1)) - MaxHPDown);
+			return Mathf.Max(1f, Mathf.Round((100f + f(ItemData.MAXHP)) * LevelRate * (elete == ELETETYPE.MAXHP ? 3 : 1)) - MaxHPDown);
 		}
 	}
 
@@ -167,7 +167,7 @@ public class BattlerData
 	{
 		get
 		{
-			return Mathf.Round(100f + f(46));
+			return Mathf.Round(100f + f(ItemData.MAXSTAMINA));
 		}
 	}
 
