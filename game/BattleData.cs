@@ -90,7 +90,7 @@ public class BattleData
 		}
 		// Level follows Floor^0.74, plus (Floor-100)^0.84 past floor 100; floor 32 gives about 13.
 		eBattler.Level = Mathf.Round(Mathf.Pow(Floor, 0.74f) + Mathf.Pow(Mathf.Max(Floor - 100, 0), 0.84f));
-		if (GameData.instance.user.BattleMode == 1){
+		if (GameData.instance.user.BattleMode == UserData.BATTLE_MODE_EVENT){
 			eBattler.Level += 10 + Mathf.Pow(Mathf.Max(Floor, 0), 0.9f);
 		}
 		eBattler.Level = Mathf.Round(eBattler.Level);
@@ -258,15 +258,15 @@ public class BattleData
 			FixedFloor = 9999;
 		}
 		List<EnemyData> drops = new List<EnemyData> ();
-		if (GameData.instance.user.BattleMode == 0){
+		if (GameData.instance.user.BattleMode == UserData.BATTLE_MODE_DUNGEON){
 			drops = EnemyData.Masters.Where(m=>m.Boss == FixedFloor).ToList();
-		}else if (GameData.instance.user.BattleMode == 1){
+		}else if (GameData.instance.user.BattleMode == UserData.BATTLE_MODE_EVENT){
 			drops = EnemyData.Masters.Where(m=>m.EventBoss == FixedFloor).ToList();
 		}
 		if (drops.Count > 0){
 			return drops.First ();
 		}
-		if (GameData.instance.user.BattleMode == 1){
+		if (GameData.instance.user.BattleMode == UserData.BATTLE_MODE_EVENT){
 			BossFloor = 101;
 		}
 		drops = EnemyData.Masters.Where(m=>m.Boss == 0 && BossFloor >= m.MinFloor && BossFloor <= m.MaxFloor).OrderBy(m=>Random.Range(0,99)).ToList();

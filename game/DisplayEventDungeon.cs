@@ -5,8 +5,8 @@ public class DisplayEventDungeon : BehaviourBase
 	// Use this for initialization
 	void Start ()
 	{
-		// Kept only in BattleMode 1.
-		if(game.user.BattleMode != 1)
+		// Kept only in event mode.
+		if(game.user.BattleMode != UserData.BATTLE_MODE_EVENT)
 		{
 			Destroy(gameObject);
 		}

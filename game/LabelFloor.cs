@@ -7,9 +7,9 @@ public class LabelFloor : BehaviourBase
 	// Use this for initialization
 	void Start ()
 	{
-		// Removed in BattleMode 2. lbl is still assigned because the object lasts until the end of
+		// Removed in versus mode. lbl is still assigned because the object lasts until the end of
 		// the frame.
-		if(game.user.BattleMode == 2)
+		if(game.user.BattleMode == UserData.BATTLE_MODE_VERSES)
 		{
 			Destroy(gameObject);
 		}

@@ -17,7 +17,7 @@ public class TargetFloorSlider : BehaviourBase
 		if(TargetLabel != null)
 		{
 			// Sets the slider's starting position from the last chosen floor.
-			float floormax = game.user.BattleMode == 1 ? 100 : game.user.TargetFloorMax;
+			float floormax = game.user.BattleMode == UserData.BATTLE_MODE_EVENT ? 100 : game.user.TargetFloorMax;
 			float value = game.user.LastTargetFloor / (floormax - 1.0f);
 			float minus = 1.0f / floormax;
 
@@ -31,12 +31,12 @@ public class TargetFloorSlider : BehaviourBase
 		if(TargetLabel != null)
 		{
 			float floormax = game.user.TargetFloorMax;
-			if(game.user.BattleMode == 1)
+			if(game.user.BattleMode == UserData.BATTLE_MODE_EVENT)
 			{
 				floormax = 100;
 			}
 			// Maps slider 0..1 to floors 1..floormax. With floormax 10, 0 gives 1F and 1 gives
-			// 10F. In BattleMode 1 the range is always 100.
+			// 10F. In event mode the range is always 100.
 			int target = Mathf.RoundToInt((slider.value) * (floormax - 1)) + 1;
 			TargetLabel.text = (target) + "F";
 			user.LastTargetFloor = target;
@@ -46,6 +46,6 @@ public class TargetFloorSlider : BehaviourBase
 	public void SetFloor(int NewFloor)
 	{
 		// One floor is a step of 1/(max-1). With a max of 10, each floor moves the slider by 1/9.
-		slider.value += 1.0f / ((user.BattleMode == 1 ? 100 : user.TargetFloorMax) - 1) * NewFloor;
+		slider.value += 1.0f / ((user.BattleMode == UserData.BATTLE_MODE_EVENT ? 100 : user.TargetFloorMax) - 1) * NewFloor;
 	}
 }

@@ -23,8 +23,8 @@ public class VersesBattleStart : BehaviourBase
 			game.user.BattleMode = mode;
 		}
 
-		if(mode == 2){
-			// Mode 2 needs remaining battles; with none the click does nothing.
+		if(mode == UserData.BATTLE_MODE_VERSES){
+			// Versus needs remaining battles; with none the click does nothing.
 			if(game.user.BattleNum() <= 0){
 				return;
 			}
