@@ -8,7 +8,7 @@ public class HidePossessLimit : BehaviourBase {
 	void Start ()
 	{
 		// With Result true, hides at 200 or more owned items; with false, hides below 200.
-		if((user.PossessCount()>=200)==Result)
+		if((user.PossessCount()>=UserData.ITEM_MAX)==Result)
 		{
 			gameObject.SetActive(false);
 		}

@@ -3,7 +3,7 @@
 /// </summary>
 public enum ItemParamKeyTypes
 {
-	Arms = 11,		// 盾装備不可 (ItemData.TWOHAND)
-	TakeMoney = 32,	// 取得金額アップ
+	Arms = ItemData.TWOHAND,		// 盾装備不可
+	TakeMoney = ItemData.GOLDRATE,	// 取得金額アップ
 	TakeJunk = 33,	// シャード取得数アップ
 }

@@ -15,8 +15,8 @@ public class LabelEnemyName : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// A suffix is added only when elete is nonzero. For example, "Slime Lv3" gains a bracketed
+		// A suffix is added only when elete is not NONE. For example, "Slime Lv3" gains a bracketed
 		// elete name.
-		label.text = battle.eBattler.Name + " Lv" + battle.eBattler.Level + ((int)battle.eBattler.elete!=0?" (" + BattlerData.EleteName(battle.eBattler.elete) + ")" : string.Empty);
+		label.text = battle.eBattler.Name + " Lv" + battle.eBattler.Level + (battle.eBattler.elete!=BattlerData.ELETETYPE.NONE?" (" + BattlerData.EleteName(battle.eBattler.elete) + ")" : string.Empty);
 	}
 }

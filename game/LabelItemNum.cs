@@ -16,7 +16,7 @@ public class LabelItemNum : BehaviourBase {
 	void Update () {
 		if(type == LABELTYPE.POSSESS) {
 			// Rewritten every frame, showing held items against a fixed cap, e.g. 37/200.
-			label.text = user.PossessCount() + "/" + 200;
+			label.text = user.PossessCount() + "/" + UserData.ITEM_MAX;
 		}
 		
 	}

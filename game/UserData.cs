@@ -205,7 +205,7 @@ public class UserData
     public void GainGold(float value)
     {
         // Capped at int.MaxValue; GoldSum still counts the full amount given.
-        Gold = UnityEngine.Mathf.Min(Gold + value, 2147483647);
+        Gold = UnityEngine.Mathf.Min(Gold + value, int.MaxValue);
         record.GoldSum += value;
     }
 
@@ -217,7 +217,7 @@ public class UserData
 
     public void GainJunk(float value)
     {
-        Junk = UnityEngine.Mathf.Min(Junk + value, 2147483647);
+        Junk = UnityEngine.Mathf.Min(Junk + value, int.MaxValue);
         record.JunkSum += value;
     }
 
@@ -336,13 +336,13 @@ public class UserData
     public void GainTreasureGold(float value)
     {
 		treasure.Deal = true;
-		treasure.Gold = UnityEngine.Mathf.Min(treasure.Gold + value, 2147483647);
+		treasure.Gold = UnityEngine.Mathf.Min(treasure.Gold + value, int.MaxValue);
     }
 
     public void GainTreasureJunk(float value)
     {
 		treasure.Deal = true;
-		treasure.Junk = UnityEngine.Mathf.Min(treasure.Junk + value, 2147483647);
+		treasure.Junk = UnityEngine.Mathf.Min(treasure.Junk + value, int.MaxValue);
     }
 
     public void GainTreasureItem(ItemData Master)
