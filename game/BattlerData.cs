@@ -362,7 +362,7 @@ public class BattlerData
 			// The defender is credited with the full damage, but the attacker only takes REFLECT
 			// percent of it.
 			Target.DamageTotal += damage;
-			Damaged(damage * (Target.f(ItemData.REFLECT)) / 100f);
+			Damaged(damage * Target.f(ItemData.REFLECT) / 100f);
 		}
 		if(f(ItemData.LEVELDOWN) > 0)
 		{
@@ -575,7 +575,7 @@ public class BattlerData
 	{
 		value = Mathf.Round(value);
 		// With CantDie set, hp stops at 1.
-		hp = Mathf.Max(CantDie ? (float)(1) : 0f, hp - value);
+		hp = Mathf.Max(CantDie ? 1f : 0f, hp - value);
 		DamagedTotal += value;
 		AddRecentLog("-" + value, ElementColor(LastDealElement));
 		if(value == 0)

@@ -112,7 +112,7 @@ public class ItemListGrid : MonoBehaviour
 		case VIEWTYPE.POSSESS:
 
 			// The sort depends on whether the list is in SELL mode.
-			user.SortPossess(mode == ITEMMODE.SELL ? true : false);
+			user.SortPossess(mode == ITEMMODE.SELL);
 			int index = 1;
 			foreach(UserItemData itemdata in user.Items)
 			{

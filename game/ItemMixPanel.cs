@@ -61,7 +61,7 @@ public class ItemMixPanel : BehaviourBase
 		
 		// Checked before Item1 is given up, so the result can be equipped into the same position
 		// afterwards.
-		bool equipflag = user.Equips.IndexOf(Item1) != -1 ? true : false;
+		bool equipflag = user.Equips.IndexOf(Item1) != -1;
 
 		user.LostItem(Item1);
 		user.LostItem(Item2);

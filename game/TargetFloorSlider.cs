@@ -37,8 +37,8 @@ public class TargetFloorSlider : BehaviourBase
 			}
 			// Maps slider 0..1 to floors 1..floormax. With floormax 10, 0 gives 1F and 1 gives
 			// 10F. In event mode the range is always 100.
-			int target = Mathf.RoundToInt((slider.value) * (floormax - 1)) + 1;
-			TargetLabel.text = (target) + "F";
+			int target = Mathf.RoundToInt(slider.value * (floormax - 1)) + 1;
+			TargetLabel.text = target + "F";
 			user.LastTargetFloor = target;
 		}
 	}

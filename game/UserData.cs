@@ -626,7 +626,7 @@ public class UserData
             t = DateTime.Parse(HealBattleCount);
 
         if (BattleNum() >= 5)
-            t = (DateTime.Now);
+            t = DateTime.Now;
 
         // Pushes the refill time by 4 h, from now when the allowance is full.
         t = t.AddSeconds(14400);

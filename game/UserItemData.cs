@@ -243,7 +243,7 @@ public class UserItemData
         get {
             // Gold rises as MixCost^1.7: level 10 gives round(50.1)=50, plus TakeMoney squared
             // when positive.
-            float mixed = Mathf.Round(Mathf.Pow((float)MixCost, 1.7f));
+            float mixed = Mathf.Round(Mathf.Pow(MixCost, 1.7f));
             if (f((int)ItemParamKeyTypes.TakeMoney) > 0)
                 mixed += Mathf.Pow(f((int)ItemParamKeyTypes.TakeMoney), 2);
             return Mathf.Round(mixed);
@@ -252,7 +252,7 @@ public class UserItemData
 
     public float BuyGoldCost {
         get {
-            return Mathf.Round(Mathf.Pow((float)MixCost, 1.93f) * 30);
+            return Mathf.Round(Mathf.Pow(MixCost, 1.93f) * 30);
         }
     }
 
@@ -264,14 +264,14 @@ public class UserItemData
 
     public float MixGoldCost {
         get {
-            return Mathf.Round(Mathf.Pow((float)MixCost, 2.03f) * 1);
+            return Mathf.Round(Mathf.Pow(MixCost, 2.03f) * 1);
         }
     }
 
     public float MixJunkCost {
         get {
             // No junk cost up to level 10; level 20 costs round(10^1.06)=11.
-            return Mathf.Round(Mathf.Pow((float)Mathf.Max(0, MixCost - 10), 1.06f) * 1);
+            return Mathf.Round(Mathf.Pow(Mathf.Max(0, MixCost - 10), 1.06f) * 1);
         }
     }
 
