@@ -166,10 +166,6 @@ public class KiiCloudData : MonoBehaviour
 
 		KiiQuery query = new KiiQuery (clause: KiiClause.Equals ("UserID",GameData.instance.user.KiiUserID));
 		
-		KiiObject obj = null;
-		
-		bool save = false;
-		
 		// Deletes at most one existing object for this user. This runs asynchronously and is not
 		// awaited, so it may finish before or after the new object is saved.
 		Kii.Bucket(Key).Query(query, callback: delegate(KiiQueryResult<KiiObject> result, Exception e) {
@@ -183,7 +179,7 @@ public class KiiCloudData : MonoBehaviour
 
 		Debug.Log ("Bucket");
 
-		obj = Kii.Bucket(Key).NewKiiObject();
+		KiiObject obj = Kii.Bucket(Key).NewKiiObject();
 		obj["UserID"] = GameData.instance.user.KiiUserID;
 		obj["Data"] = bytes;
 		if(hs!= null)
@@ -205,7 +201,6 @@ public class KiiCloudData : MonoBehaviour
 		
 		KiiQuery query = new KiiQuery (clause: KiiClause.NotEquals ("UserID",GameData.instance.user.KiiUserID));
 		query.Limit = 10;
-		KiiObject obj = null;
 		Kii.Bucket("VersesData").Query(query, callback: delegate(KiiQueryResult<KiiObject> result, Exception e) {
 			if (e != null) {
 				Debug.LogError(e.Message+"\n"+e.StackTrace );

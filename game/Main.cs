@@ -6,10 +6,8 @@ public class Main : BehaviourBase
 	{
 		base.Awake();
 
-		// The saving below runs whether or not the treasure deal finished.
-		if(user.FinishTreasureDeal())
-		{
-		}
+		// Pays out the rewards held from the last run, if any, then saves.
+		user.FinishTreasureDeal();
 
 		game.Save();
 

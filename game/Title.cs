@@ -2,22 +2,16 @@ using UnityEngine;
 
 public class Title : BehaviourBase
 {
-	string str = "";
-
 	void Awake()
 	{
 		// Allows landscape left and right only; both portrait orientations are disabled.
 		Screen.orientation = ScreenOrientation.AutoRotation;
 
-		bool flg;
+		Screen.autorotateToLandscapeRight = true;
+		Screen.autorotateToLandscapeLeft = true;
 
-		flg = true;
-		Screen.autorotateToLandscapeRight = flg;
-		Screen.autorotateToLandscapeLeft = flg;
-
-		flg = false;
-		Screen.autorotateToPortraitUpsideDown = flg;
-		Screen.autorotateToPortrait = flg;
+		Screen.autorotateToPortraitUpsideDown = false;
+		Screen.autorotateToPortrait = false;
 
 	}
 
